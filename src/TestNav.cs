@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Has empty Start and Update, so attaching it has no effect.
+/// </summary>
+public class TestNav : MonoBehaviour {
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}
