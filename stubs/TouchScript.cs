@@ -23,7 +23,6 @@ namespace TouchScript.Gestures {
 			Failed
 		}
 
-		public GestureState State { get; private set; }
 		public event EventHandler<GestureStateChangeEventArgs> StateChanged;
 
 		/// <summary>Recognizes or fails one touch, then waits for the next one.</summary>
@@ -35,7 +34,6 @@ namespace TouchScript.Gestures {
 		protected abstract bool Recognizes(Vector2 begin, Vector2 end);
 
 		void SetState(GestureState state) {
-			State = state;
 			if (StateChanged != null) {
 				StateChanged(this, new GestureStateChangeEventArgs(state));
 			}

@@ -16,7 +16,6 @@ namespace UnityEngine {
 
 		public static void Clear() {
 			objects.Clear();
-			releasedKey = null;
 			hasQuit = false;
 		}
 
@@ -54,7 +53,6 @@ namespace UnityEngine {
 		static GameObject Copy(GameObject original) {
 			GameObject copy = new GameObject(original.name);
 			copy.SetActive(original.activeSelf);
-			copy.transform.eulerAngles = original.transform.eulerAngles;
 			foreach (Component c in original.components) {
 				copy.AddComponent(c.GetType());
 			}
@@ -97,7 +95,6 @@ namespace UnityEngine {
 		public Component AddComponent(Type type) {
 			Component c = (Component)Activator.CreateInstance(type);
 			c.gameObject = this;
-			c.name = name;
 			components.Add(c);
 			return c;
 		}
@@ -160,13 +157,8 @@ namespace UnityEngine {
 			get { return parentTransform; }
 			set {
 				Vector3 world = position;
-				if (parentTransform != null) {
-					parentTransform.children.Remove(this);
-				}
 				parentTransform = value;
-				if (value != null) {
-					value.children.Add(this);
-				}
+				value.children.Add(this);
 				position = world;
 			}
 		}
@@ -287,7 +279,7 @@ namespace UnityEngine {
 		}
 
 		public Vector2 normalized {
-			get { return magnitude > 0 ? new Vector2(x / magnitude, y / magnitude) : new Vector2(0, 0); }
+			get { return new Vector2(x / magnitude, y / magnitude); }
 		}
 
 		public static Vector2 operator -(Vector2 a, Vector2 b) {
