@@ -57,7 +57,12 @@ public static class Program {
 
 	public static void Main() {
 		LoadScene();
+		// Controller loads a card a frame and hides the preloader when all are in.
 		Engine.RunFrame();
+		while (GameObject.Find("Preloader") != null) {
+			Console.WriteLine(GameObject.Find("Preloader_Progress").GetComponent<GUIText>().text);
+			Engine.RunFrame();
+		}
 		Console.WriteLine(Screen());
 		string line;
 		while (!Engine.hasQuit && (line = Console.ReadLine()) != null) {

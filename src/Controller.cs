@@ -12,7 +12,7 @@ public class Controller : MonoBehaviour {
 	private int currentIndex;
 	/// <summary>
 	/// Frames left in the current slide. Above zero means a slide is running, and the tap handlers
-	/// ignore input until it reaches zero.
+	/// and MoveCards ignore input until it reaches zero.
 	/// </summary>
 	private int movementTick;
 	private int movementPerTick;
@@ -42,7 +42,7 @@ public class Controller : MonoBehaviour {
 	
 	//Variables associated with loading progression.
 	private bool stillLoading = true;
-	void Start() {
+	IEnumerator Start() {
 		myMain = GameObject.Find("main");
 		string dataSource = "http://flashcards.example/FlashcardAppData/IMO/";
 		
@@ -99,6 +99,8 @@ public class Controller : MonoBehaviour {
 			Component myText = GameObject.Find("Preloader_Progress").GetComponent("GUIText");
 			
 			((GUIText)myText).text = "Loading card # " + i + " of " + totalCards;
+			// Wait a frame, so the progress text is shown before the next card loads.
+			yield return null;
 			
 		}
 		
@@ -166,8 +168,8 @@ public class Controller : MonoBehaviour {
 	//Movement Card function that adjusts the number of cards.
 	public void MoveCards(int myDirection = 1) {
 		// The target is clamped to 0 to Count - 1. At either end the index doesn't change and no
-		// slide starts.
-		if (!stillLoading) {
+		// slide starts. A request made while a slide is running is ignored.
+		if (!stillLoading && movementTick <= 0) {
 			//Get the total of our target index
 			int myTargetIndex = (currentIndex + myDirection);
 			// Establish Boundaries
@@ -188,7 +190,9 @@ public class Controller : MonoBehaviour {
 	}
 	
 	private void GoExit(object sender, GestureStateChangeEventArgs e) {
-		ExitMe();
+		if (e.State == Gesture.GestureState.Recognized) {
+			ExitMe();
+		}
 	}
 	
 	private void ExitMe() {

@@ -12,25 +12,39 @@ namespace UnityEngine {
 	public static class Engine {
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static KeyCode? releasedKey;
+		// Start methods that are coroutines, each with the behaviour that runs it.
+		static Dictionary<MonoBehaviour, IEnumerator> routines = new Dictionary<MonoBehaviour, IEnumerator>();
 		public static bool hasQuit;
 
 		public static void Clear() {
 			objects.Clear();
+			routines.Clear();
 			hasQuit = false;
 		}
 
-		/// <summary>Starts behaviours not yet started (also those made meanwhile), then updates all.</summary>
+		/// <summary>Starts behaviours not yet started (also those made meanwhile), updates all, then
+		/// takes each running coroutine to its next yield. One on a deactivated object stops.</summary>
 		public static void RunFrame(KeyCode? released = null) {
 			releasedKey = released;
+			// A coroutine first goes on in the frame after the one that started it.
+			List<MonoBehaviour> running = routines.Keys.ToList();
 			List<MonoBehaviour> waiting;
 			while ((waiting = Active().Where(b => !b.started).ToList()).Count > 0) {
 				foreach (MonoBehaviour b in waiting) {
 					b.started = true;
-					b.Call("Start");
+					IEnumerator routine = b.Call("Start") as IEnumerator;
+					if (routine != null && routine.MoveNext()) {
+						routines[b] = routine;
+					}
 				}
 			}
 			foreach (MonoBehaviour b in Active()) {
 				b.Call("Update");
+			}
+			foreach (MonoBehaviour b in running) {
+				if (!b.gameObject.activeInHierarchy || !routines[b].MoveNext()) {
+					routines.Remove(b);
+				}
 			}
 			releasedKey = null;
 		}
@@ -132,11 +146,9 @@ namespace UnityEngine {
 		internal bool started;
 
 		// Unity calls Start and Update by name, whether they are public or private.
-		internal void Call(string method) {
+		internal object Call(string method) {
 			MethodInfo m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (m != null) {
-				m.Invoke(this, null);
-			}
+			return m == null ? null : m.Invoke(this, null);
 		}
 	}
 

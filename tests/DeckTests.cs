@@ -9,7 +9,8 @@ using Xunit;
 public class DeckTests {
 	public DeckTests() {
 		Program.LoadScene();
-		Engine.RunFrame();
+		// Controller loads a card a frame, then hides the preloader.
+		Frames(66);
 	}
 
 	static void Frames(int count) {
@@ -103,6 +104,13 @@ public class DeckTests {
 		float[] turns = Cards().Select(c => c.eulerAngles.x).ToArray();
 		Assert.Equal(new float[] { 180, -180 }, turns.Take(2));
 		Assert.All(turns.Skip(2), turn => Assert.Equal(0, turn));
+
+		// A sideways flick during a slide is ignored, so the row still ends on a card.
+		Tap("NextButton");
+		Frames(3);
+		Flick(-100, 0);
+		Assert.Equal("Card 3 of 65", CardCount());
+		Assert.Equal(-40, GameObject.Find("FlipCards").transform.position.x);
 	}
 
 	[Theory]
