@@ -89,7 +89,7 @@ public class FlipCardController : MonoBehaviour {
 		if (isAnimating) {
 			if (Mathf.Abs(currentRotation) < Mathf.Abs(targetRotation)) {
 				
-				gameObject.transform.Rotate(new Vector3((float)rotating, 0, 0));
+				gameObject.transform.Rotate(new Vector3(rotating, 0, 0));
 				currentRotation += rotating;
 				
 			} else {
