@@ -6,7 +6,7 @@ using TouchScript.Events;
 /// Flips one card about its x axis and turns flicks on the card into deck moves or flips.
 /// </summary>
 public class FlipCardController : MonoBehaviour {
-	private int rotating = 20;
+	private int rotationPerTick = 20;
 	private int targetRotation = 180;
 	private int currentRotation;
 	private bool isFront = true;
@@ -59,10 +59,10 @@ public class FlipCardController : MonoBehaviour {
 			// The card turns 20 degrees per frame and stops once 180 is reached, which takes 9
 			// frames. Since 180 is a multiple of 20, it lands exactly face-on.
 			if (direction > 0) {
-				rotating = 20;
+				rotationPerTick = 20;
 				targetRotation = 180;
 			} else {
-				rotating = -20;
+				rotationPerTick = -20;
 				targetRotation = -180;
 			}
 		}
@@ -89,8 +89,8 @@ public class FlipCardController : MonoBehaviour {
 		if (isAnimating) {
 			if (Mathf.Abs(currentRotation) < Mathf.Abs(targetRotation)) {
 				
-				gameObject.transform.Rotate(new Vector3(rotating, 0, 0));
-				currentRotation += rotating;
+				gameObject.transform.Rotate(new Vector3(rotationPerTick, 0, 0));
+				currentRotation += rotationPerTick;
 				
 			} else {
 				isAnimating = false;
